@@ -218,8 +218,7 @@ public class GameController : MonoBehaviour {
         PlayerFourBeh.Health3 = P4Life3;
     }
     private void SetupControl() {
-        // Control mode gives three health to everyone, but only player one's second and third life
-        // icons are hidden.
+        // Control mode gives three health, and three life icons, to everyone.
         ControlZone.SetActive(true);
         MaxTime = 60;
 
@@ -227,9 +226,6 @@ public class GameController : MonoBehaviour {
             p.GetComponent<PlayerMovement>().TotalHealth = 3;
             p.GetComponent<PlayerMovement>().ResetHealth();
         }
-
-        P1Life3.SetActive(false);
-        P1Life2.SetActive(false);
 
     }
     private void SetupDeathMatch() {
@@ -369,9 +365,9 @@ public class GameController : MonoBehaviour {
     private bool isDraw;
     private void StartEndOfDeathMatch() {
         startedEnd = true;
-        // HighScore starts at 0, so if every score is 0 all players tie and it is a draw with two
-        // or more players. With one player, that player wins.
-        int HighScore = 0;
+        // HighScore starts below every score, so the top scorer wins with its own score, even below
+        // 0; equal top scores are a draw.
+        int HighScore = int.MinValue;
         foreach(GameObject p in Players) {
             if (p.GetComponent<PlayerMovement>().Score > HighScore) {
                 HighScore = p.GetComponent<PlayerMovement>().Score;              
@@ -379,9 +375,8 @@ public class GameController : MonoBehaviour {
         }
 
         int counter = 0;
-        // When there is one top scorer, winnerIndex is that player's position in Players, not the
-        // slot. The "Player N" label is correct only when the joined slots come first with no
-        // gaps.
+        // winnerIndex is the top scorer's position in Players; the label takes the slot from its
+        // playerID, so it is right with gaps in the slots.
         int winnerIndex = -1;
         for(int i = 0; i < Players.Count; i++) {
             if (Players[i].GetComponent<PlayerMovement>().Score == HighScore) {
@@ -401,7 +396,7 @@ public class GameController : MonoBehaviour {
 
         if (!isDraw) {
             ResultScore.text = "Score: " + HighScore.ToString();
-            ResultPlayer.text = "Player " + (winnerIndex+1);
+            ResultPlayer.text = "Player " + Players[winnerIndex].GetComponent<PlayerMovement>().playerID.Substring(1);
         } else {
             ResultScore.text = HighScore.ToString() + " Points!";
             ResultPlayer.text = "DRAW!";
@@ -468,13 +463,18 @@ public class GameController : MonoBehaviour {
         StartCoroutine(Shake(mag, dur));
     }
 
+    private Vector3 originalCamPos;
+    private int runningShakes;
+
     private IEnumerator Shake(float magnitude, float duration) {
         {
             float elapsed = 0.0f;
 
-            // The camera position is captured at the start. Overlapping shakes can restore a
-            // position that is already shaken.
-            Vector3 originalCamPos = Camera.main.transform.position;
+            // The camera position is taken only when no other shake is running, so overlapping
+            // shakes all put it back where it stood before the first.
+            if (runningShakes++ == 0) {
+                originalCamPos = Camera.main.transform.position;
+            }
 
             while (elapsed < duration) {
                 elapsed += Time.deltaTime;
@@ -496,6 +496,7 @@ public class GameController : MonoBehaviour {
 
             // Restoring the position after the loop keeps a random offset from staying once the
             // shake ends.
+            runningShakes--;
             Camera.main.transform.position = originalCamPos;
         }
     }

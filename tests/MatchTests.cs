@@ -83,7 +83,7 @@ public class MatchTests : Play {
         Assert.False(p2.died);
         Assert.Equal(1, p2.CurrentHealth);
         Assert.True(Shown("P2Life1"));
-        Assert.InRange(Height(p2), 3.45f, 3.7f);
+        Assert.Contains(Enumerable.Range(1, 4), i => Distance(p2, Find("SpawnPoint" + i).transform) < 1.1f);
     }
 
     [Fact]
@@ -188,5 +188,53 @@ public class MatchTests : Play {
         Run("JumpP1");
         Assert.True(Height(p1) < height);
         Assert.Equal(1, Count("jump"));
+    }
+
+    static void EndNow() {
+        GameController.instance.GameTimer = 0;
+        Run("wait 0.02");
+    }
+
+    [Fact]
+    public void TheResultNamesTheTopScorersSlotAndScore() {
+        Choose(2, 1, 0, 1, 0);
+        Start(2);
+        Run("wait 0.1");
+        Player("P3").Score = 2;
+        EndNow();
+        Assert.Equal("Player 3", TextOf("ResultPlayer"));
+        Assert.Equal("Score: 2", TextOf("ResultScore"));
+
+        Choose(2, 1, 0, 0, 0);
+        Start(2);
+        Run("wait 0.1");
+        Player("P1").Score = -1;
+        EndNow();
+        Assert.Equal("Player 1", TextOf("ResultPlayer"));
+        Assert.Equal("Score: -1", TextOf("ResultScore"));
+
+        Choose(2, 1, 1, 0, 0);
+        Start(2);
+        Run("wait 0.1");
+        EndNow();
+        Assert.Equal("DRAW!", TextOf("ResultPlayer"));
+        Assert.Equal("0 Points!", TextOf("ResultScore"));
+    }
+
+    [Fact]
+    public void ControlShowsThreeLifeIconsForEveryPlayer() {
+        Choose(1, 1, 1, 0, 0);
+        Start(2);
+        Run("wait 0.02");
+        Assert.All(new[] { "P1", "P2" }, p => Assert.True(Shown(p + "Life1") && Shown(p + "Life2") && Shown(p + "Life3")));
+    }
+
+    [Fact]
+    public void TheCameraIsBackInPlaceAfterADeath() {
+        Choose(2, 1, 1, 0, 0);
+        Start(2);
+        Run("wait 0.5", "Fire1P1", "wait 1.5");
+        Assert.True(Player("P2").died);
+        Assert.Equal(cameraPlace, Camera.main.transform.position);
     }
 }
