@@ -21,6 +21,10 @@ public class MatchTests : Play {
         Assert.Equal(1, p1.CurrentHealth);
         Assert.Equal(2, GameController.instance.RespawnTimer);
         Assert.False(Shown("ControlZone"));
+        Run("wait 0.5");
+        Assert.True(Distance(p3, Find("SpawnPoint3").transform) > 1);
+        Run("wait 3.6");
+        Assert.True(Count("shoot") >= 1 && Count("jump") >= 1);
 
         Choose(1, 1, 1, 0, 0);
         Start(2);
@@ -126,7 +130,6 @@ public class MatchTests : Play {
 
     [Fact]
     public void MuteSilencesTheMatch() {
-        PlayerPrefs.SetInt("isMuted", 0);
         Choose(2, 1, 0, 0, 0);
         Start(2);
         Run("wait 0.5", "M");

@@ -74,7 +74,6 @@ public class MenuTests : Play {
 
     [Fact]
     public void MuteIsSavedAndReadInTheMatch() {
-        PlayerPrefs.SetInt("isMuted", 0);
         Start(1);
         Run("M", "wait 0.02");
         Assert.Equal("muted", SpriteOf("MuteButton"));

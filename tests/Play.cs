@@ -12,6 +12,7 @@ public abstract class Play {
 
     protected Play() {
         Engine.Output = sounds;
+        PlayerPrefs.SetInt("isMuted", 0);
         for (int i = 1; i <= 4; i++) {
             Engine.SetAxis("HorizontalP" + i, 0);
         }
