@@ -7,8 +7,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void SetupFollowsTheSavedChoices() {
-        Choose(2, 1, 0, -1, 0);
-        Start(2);
+        StartMatch(2, 1, 0, -1, 0);
         Run("wait 0.1");
         PlayerMovement p1 = Player("P1"), p3 = Player("P3");
         Assert.Equal(2, Engine.Objects.Count(g => g.GetComponent<PlayerMovement>() != null));
@@ -26,8 +25,7 @@ public class MatchTests : Play {
         Run("wait 3.6");
         Assert.True(Count("shoot") >= 1 && Count("jump") >= 1);
 
-        Choose(1, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(1, 1, 1, 0, 0);
         Run("wait 0.1");
         Assert.Equal("00:60", TextOf("CountdownTimer"));
         Assert.Equal(3, Player("P2").CurrentHealth);
@@ -37,8 +35,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void AHumanWalksJumpsAndFires() {
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.1");
         var p1 = Player("P1");
         var start = p1.transform.position;
@@ -65,8 +62,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void AShotScoresKillsAndThePlayerRespawns() {
-        Choose(2, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 1, 0, 0);
         Run("wait 0.5", "Fire1P1");
         PlayerMovement p1 = Player("P1"), p2 = Player("P2");
         for (int i = 0; i < 100 && !p2.died; i++) {
@@ -92,8 +88,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void StandingInTheZoneScores() {
-        Choose(1, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(1, 1, 0, 0, 0);
         Run("wait 2.1");
         var p1 = Player("P1");
         Assert.Equal(2, p1.Score);
@@ -107,8 +102,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void TheEndShowsTheResultAndLeadsBackToTheMenu() {
-        Choose(2, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 1, 0, 0);
         Run("wait 0.5", "Fire1P1", "wait 44.6");
         Assert.Equal("Player 1", TextOf("ResultPlayer"));
         Assert.Equal("Score: 1", TextOf("ResultScore"));
@@ -130,8 +124,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void MuteSilencesTheMatch() {
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.5", "M");
         Assert.True(GameController.instance.IsMuted);
         Assert.Equal("muted", SpriteOf("MuteButton"));
@@ -147,8 +140,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void EffectsPulseAndTurn() {
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.1");
         var stars = Find("Stars").GetComponent<SpriteRenderer>();
         float alpha = stars.color.a, angle = Find("Sun").transform.eulerAngles.z;
@@ -160,8 +152,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void ShootingRules() {
-        Choose(2, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 1, 0, 0);
         Run("wait 0.5");
         PlayerMovement p1 = Player("P1"), p2 = Player("P2");
         p2.respawnProtTime = 5;
@@ -183,8 +174,7 @@ public class MatchTests : Play {
 
     [Fact]
     public void JumpOnlyFromTheGround() {
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.1", "JumpP1");
         var p1 = Player("P1");
         float height = Height(p1);
@@ -200,24 +190,21 @@ public class MatchTests : Play {
 
     [Fact]
     public void TheResultNamesTheTopScorersSlotAndScore() {
-        Choose(2, 1, 0, 1, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 1, 0);
         Run("wait 0.1");
         Player("P3").Score = 2;
         EndNow();
         Assert.Equal("Player 3", TextOf("ResultPlayer"));
         Assert.Equal("Score: 2", TextOf("ResultScore"));
 
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.1");
         Player("P1").Score = -1;
         EndNow();
         Assert.Equal("Player 1", TextOf("ResultPlayer"));
         Assert.Equal("Score: -1", TextOf("ResultScore"));
 
-        Choose(2, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 1, 0, 0);
         Run("wait 0.1");
         EndNow();
         Assert.Equal("DRAW!", TextOf("ResultPlayer"));
@@ -226,16 +213,14 @@ public class MatchTests : Play {
 
     [Fact]
     public void ControlShowsThreeLifeIconsForEveryPlayer() {
-        Choose(1, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(1, 1, 1, 0, 0);
         Run("wait 0.02");
         Assert.All(new[] { "P1", "P2" }, p => Assert.True(Shown(p + "Life1") && Shown(p + "Life2") && Shown(p + "Life3")));
     }
 
     [Fact]
     public void TheCameraIsBackInPlaceAfterADeath() {
-        Choose(2, 1, 1, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 1, 0, 0);
         Run("wait 0.5", "Fire1P1", "wait 1.5");
         Assert.True(Player("P2").died);
         Assert.Equal(cameraPlace, Camera.main.transform.position);

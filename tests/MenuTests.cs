@@ -81,8 +81,7 @@ public class MenuTests : Play {
         Assert.Equal(1, PlayerPrefs.GetInt("isMuted"));
         Run("A", "Submit");
         Assert.Equal(0, Count("click"));
-        Choose(2, 1, 0, 0, 0);
-        Start(2);
+        StartMatch(2, 1, 0, 0, 0);
         Run("wait 0.02");
         Assert.True(GameController.instance.IsMuted);
         Assert.Equal("muted", SpriteOf("MuteButton"));

@@ -26,12 +26,14 @@ public abstract class Play {
         }
     }
 
-    /// <summary>Saves the choices as the menu does: game type, then slots 1-4 (1 human, -1 computer, 0 empty).</summary>
-    protected static void Choose(int gameType, params int[] slots) {
+    /// <summary>Saves the choices as the menu does (game type, then slots 1-4: 1 human, -1 computer,
+    /// 0 empty) and loads the match.</summary>
+    protected static void StartMatch(int gameType, params int[] slots) {
         PlayerPrefs.SetInt("GameType", gameType);
         for (int i = 0; i < 4; i++) {
             PlayerPrefs.SetInt("Player" + (i + 1), slots[i]);
         }
+        Start(2);
     }
 
     protected static GameObject Find(string name) => Engine.Objects.First(g => g.name == name);
