@@ -16,8 +16,8 @@ public class ControllerScreen : MonoBehaviour {
 
             StartCoroutine(waitAndLoad());
         }
-        // Only joystick 1 buttons 0 to 19 are polled. A press in the same frame as a key starts a
-        // second load coroutine.
+        // Only joystick 1 buttons 0 to 19 are polled. A press while a load waits starts no second
+        // load.
         for (int i = 0; i < 20; i++) {
 
             if (Input.GetKeyDown("joystick 1 button " + i)) {
@@ -26,7 +26,13 @@ public class ControllerScreen : MonoBehaviour {
         }
 
     }
+    private bool loading;
+
     IEnumerator waitAndLoad() {
+        if (loading) {
+            yield break;
+        }
+        loading = true;
         yield return new WaitForSeconds(1f);
         SceneManager.LoadScene(1);
     }
