@@ -401,10 +401,10 @@ public class MenuBehaviour : MonoBehaviour {
         _tVertical = false;
         _bVertical = false;
 
-        if (horizontal < 0 && !_rHorizontalLast) {
+        if (horizontal < 0 && !_lHorizontalLast) {
             _lHorizontal = true;
             _rHorizontal= false;
-        }else if(horizontal > 0 && !_lHorizontalLast) {
+        }else if(horizontal > 0 && !_rHorizontalLast) {
             _rHorizontal = true;
             _lHorizontal = false;
         }
@@ -419,12 +419,10 @@ public class MenuBehaviour : MonoBehaviour {
     }
 
     private void ControllerUpdateLastState() {
-        // The names are swapped here: _lHorizontalLast records a push to the right. The check
-        // above pairs it the same way, so each flag still blocks a repeat.
-        _lHorizontalLast = Input.GetAxis("HorizontalP1") > 0 ? true : false;
-        _rHorizontalLast = Input.GetAxis("HorizontalP1") < 0 ? true : false;
-        _tVerticalLast = Input.GetAxis("Vertical") < 0 ? true : false;
-        _bVerticalLast = Input.GetAxis("Vertical") > 0 ? true : false;
+        _rHorizontalLast = Input.GetAxis("HorizontalP1") > 0;
+        _lHorizontalLast = Input.GetAxis("HorizontalP1") < 0;
+        _tVerticalLast = Input.GetAxis("Vertical") < 0;
+        _bVerticalLast = Input.GetAxis("Vertical") > 0;
     }
 
     public void SelectIndex(int index) {
