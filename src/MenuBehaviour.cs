@@ -66,7 +66,7 @@ public class MenuBehaviour : MonoBehaviour {
     /// <summary>
     /// Same encoding as GameController: 0 is empty, 1 is human, -1 is computer.
     /// </summary>
-    private int[] joinedPlayers = new int[4];
+    private int[] joinedPlayers = new int[MaxPlayers];
 
     //Controller
 
@@ -318,7 +318,7 @@ public class MenuBehaviour : MonoBehaviour {
 
     private void AddAi() {
         // Computer players fill from slot 1 upward. Slot 0 is kept for the first human.
-        for(int i = 1; i < 4; i++) {
+        for(int i = 1; i < MaxPlayers; i++) {
             if (joinedPlayers[i] == 0) {
                 audioSource.PlayOneShot(readySound);
                 joinedPlayers[i] = -1;
