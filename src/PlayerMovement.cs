@@ -289,7 +289,7 @@ public class PlayerMovement : MonoBehaviour {
 
     void FireProjectile() {
         if (projectileTimer >= WeaponCooldown) {
-            GameObject go = Instantiate(Projectile, ProjectileSpawnPoint.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(Projectile, ProjectileSpawnPoint.position, Quaternion.identity);
             // The owner must be set before Fire so deathmatch hits credit or penalise the shooter.
             go.GetComponent<ProjectileBehavior>().player = this;
             // xDirection is 1 or -1, so the shot follows the facing side along the surface.
@@ -396,7 +396,7 @@ public class PlayerMovement : MonoBehaviour {
         callDie = true;
         died = true;
         Pluses.SetActive(false);
-        ParticleSystem f = Instantiate(DeathParticles, gameObject.transform.position, Quaternion.identity) as ParticleSystem;
+        Instantiate(DeathParticles, gameObject.transform.position, Quaternion.identity);
         // Parks the body far off the planet; with CanRespawn false it stays there.
         transform.position = new Vector3(-100.0f, 0, 0);
 
