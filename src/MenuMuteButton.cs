@@ -46,7 +46,7 @@ public class MenuMuteButton : MonoBehaviour {
             Mute();
         }
         // Clears the UI selection so submit input no longer targets this button.
-        EventSystem.current.SetSelectedGameObject(null); ;
+        EventSystem.current.SetSelectedGameObject(null);
     }
 
 

@@ -43,7 +43,7 @@ public class MuteButtonScript : MonoBehaviour {
             Mute();
         }
         // Clears the UI selection so submit input no longer targets this button.
-        EventSystem.current.SetSelectedGameObject(null); ;
+        EventSystem.current.SetSelectedGameObject(null);
     }
 
     public void Mute() {
