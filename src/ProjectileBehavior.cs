@@ -33,15 +33,14 @@ public class ProjectileBehavior : MonoBehaviour {
 	//In order for our projectile to react to gravity we have to apply the gravitational force to it at every Fixed step
 	void FixedUpdate() {
 
-		// calculate direction from target to me
-		Vector3 forward = Earth.transform.position - transform.position;
-		// normalize and append to offset
-		forward.Normalize();
+		// direction from the shot to the planet
+		Vector3 gravityDirection = Earth.transform.position - transform.position;
+		gravityDirection.Normalize();
 
-		transform.up = -forward;
+		transform.up = -gravityDirection;
 
 		// Earth is only known after Fire, so Fire must come right after Instantiate.
-		rb.AddForce (forward * EarthsGravity);
+		rb.AddForce (gravityDirection * EarthsGravity);
 	}
 
 	// Update is called once per frame
@@ -71,10 +70,10 @@ public class ProjectileBehavior : MonoBehaviour {
                     // In deathmatch a shot hitting its own shooter costs that player a point, and
                     // any other player hit gains one.
                     if (col.gameObject.GetComponent<PlayerMovement>().Equals(player)) {
-                        if(!(player==null))
+                        if(player != null)
                             player.DecreaseScore();
                     } else {
-                        if (!(player == null))
+                        if (player != null)
                             player.IncreaseScore();
                     }
                 }
